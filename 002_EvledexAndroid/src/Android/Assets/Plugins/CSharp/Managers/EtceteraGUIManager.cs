@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class EtceteraGUIManager : MonoBehaviour
+
+{
+    void Start() {
+    }
+
+    void Update()
+    {
+        Screen.orientation = Input.deviceOrientation;
+    }
+
+    //plugin usage GUI
+    void OnGUI()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EtceteraGUIManagerThree : MonoBehaviour {	
+	//	plugin	usage	GUI
+	void	OnGUI()
+	{
+	}
+}
