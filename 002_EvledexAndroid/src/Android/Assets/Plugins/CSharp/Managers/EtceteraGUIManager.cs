@@ -8,7 +8,7 @@ public class EtceteraGUIManager : MonoBehaviour
 
     void Update()
     {
-        Screen.orientation = Input.deviceOrientation;
+        Screen.orientation = (ScreenOrientation)Input.deviceOrientation;
     }
 
     //plugin usage GUI

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public partial class BoxBehaviour : MonoBehaviour {
+	private LevelController level;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public partial class TankBulletBehaviour : MonoBehaviour {
+	private StatusController player;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public partial class ViewController : MonoBehaviour {
+	private StatusController status;
+}

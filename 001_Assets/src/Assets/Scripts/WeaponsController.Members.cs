@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class WeaponsController : MonoBehaviour {
+	private StatusController status;
+	private LevelController level;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class ShellBehaviour : MonoBehaviour {
+	public StatusController player;
+	private LevelController level;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class TankBehaviour : MonoBehaviour {
+	private StatusController player;
+	private LevelController level;
+}
