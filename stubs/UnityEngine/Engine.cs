@@ -121,7 +121,11 @@ namespace UnityEngine
 			}
 			foreach (Behaviour b in Behaviours()) if (b.started && Runs(b)) Call(b, "LateUpdate", null);
 			GUI.BeginFrame();
-			foreach (Behaviour b in Behaviours()) if (b.started && Runs(b)) Call(b, "OnGUI", null);
+			foreach (Behaviour b in Behaviours()) {
+				if (!b.started || !Runs(b)) continue;
+				GUI.BeginOnGUI();
+				Call(b, "OnGUI", null);
+			}
 			Input.EndFrame();
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}

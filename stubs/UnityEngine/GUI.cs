@@ -75,6 +75,11 @@ namespace UnityEngine
 		public static void BeginFrame() {
 			Labels.Clear();
 			Textures.Clear();
+			BeginOnGUI();
+		}
+
+		// As Unity, each OnGUI call starts from the default matrix, color and skin.
+		public static void BeginOnGUI() {
 			matrix = Matrix4x4.identity;
 			color = Color.white;
 			currentSkin = defaultSkin;
