@@ -104,10 +104,11 @@ public static class Scenes
 		LevelController level = Art((LevelController) levelObject.AddComponent(controllerType));
 		Sound(levelObject, "music").loop = true;
 		if (level is TutorialController) {
-			// The tutorial sends its own enemies (SpawAllEnemies): its scene spawns none before.
+			// The tutorial sends its own enemies (SpawAllEnemies): its scene spawns none before, nor beside its practice wave.
 			level.isTutorial = true;
 			level.privateCount = level.tankCount = level.hummerCount = level.healthBoxCount = 0;
 			level.ammoAKBoxCount = level.ammoMGBoxCount = level.ammoBZBoxCount = 0;
+			level.privateMinTick = 1000;
 		}
 		level.playerObject = player;
 		level.weaponsObject = weaponsObject;

@@ -279,8 +279,9 @@ namespace UnityEngine
 			try {
 				if (!c.routine.MoveNext()) { Finish(c); return; }
 			} catch (Exception e) {
+				// As Unity: the coroutine ends, and one that waits on it never resumes.
 				Report(e);
-				Finish(c);
+				coroutines.Remove(c);
 				return;
 			}
 			object current = c.routine.Current;
