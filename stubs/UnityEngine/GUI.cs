@@ -105,7 +105,7 @@ namespace UnityEngine
 			for (int i = 0; i < texts.Length; i++) {
 				Rect cell = OnScreen(new Rect(position.x + (i % xCount) * w, position.y + (i / xCount) * h, w, h));
 				Labels.Add(new DrawnLabel(texts[i], cell, color));
-				if (Input.GetMouseButtonDown(0) && cell.Contains(mouse)) result = i;
+				if (Input.GetMouseButtonUp(0) && cell.Contains(mouse)) result = i; // as Unity, a cell is chosen when the press ends on it
 			}
 			return result;
 		}
