@@ -28,19 +28,14 @@ public abstract class GameTest : IDisposable
 		host = new Host(output);
 	}
 
+	// A script that threw during the test fails it.
 	public virtual void Dispose() {
+		Exception[] thrown = Engine.Exceptions.ToArray();
 		host.Dispose();
 		Engine.Reset();
 		File.Delete(prefs);
+		Assert.Empty(thrown);
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object { return (T) UnityEngine.Object.FindObjectOfType(typeof(T)); }
-
-	protected static object Field(object target, string name) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f.GetValue(target);
-		}
-		throw new MissingFieldException(target.GetType().Name, name);
-	}
 }

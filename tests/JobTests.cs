@@ -15,12 +15,9 @@ public class JobTests : GameTest
 		settings.IsBeginnerModeEnabled = false; // normal mode: the arrow keys turn, the crosshair follows the mouse
 	}
 
-	// A script that threw during the test fails it.
 	public override void Dispose() {
-		Exception[] thrown = Engine.Exceptions.ToArray();
 		Environment.SetEnvironmentVariable("LANG", lang);
 		base.Dispose();
-		Assert.Empty(thrown);
 	}
 
 	bool Shown(string text) { return host.Labels().Any(label => label.Contains(text)); }

@@ -4,12 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode
-	{
-		None = 0, Return = 13, Escape = 27, Space = 32,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-	}
+	public enum KeyCode { Mouse0 = 323 }
 
 	public struct Touch
 	{
@@ -32,8 +27,6 @@ namespace UnityEngine
 		static readonly HashSet<string> held = new HashSet<string>();
 		static readonly HashSet<string> pressed = new HashSet<string>();
 		static readonly HashSet<string> released = new HashSet<string>();
-		static readonly List<KeyValuePair<string, bool>> pending = new List<KeyValuePair<string, bool>>();
-		static bool inFrame;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.Unknown;
@@ -60,43 +53,22 @@ namespace UnityEngine
 
 		static string MouseName(int button) { return "mouse " + button; }
 
-		static string KeyName(KeyCode key) {
-			switch (key) {
-				case KeyCode.Mouse0: case KeyCode.Mouse1: case KeyCode.Mouse2: return MouseName(key - KeyCode.Mouse0);
-				case KeyCode.UpArrow: return "up arrow";
-				case KeyCode.DownArrow: return "down arrow";
-				case KeyCode.LeftArrow: return "left arrow";
-				case KeyCode.RightArrow: return "right arrow";
-			}
-			return key.ToString().ToLowerInvariant();
-		}
+		static string KeyName(KeyCode key) { return MouseName(key - KeyCode.Mouse0); }
 
 		// Host side. Pixels from the bottom left, as Unity's mousePosition.
 		public static void SetMousePosition(float x, float y) { mousePosition = new Vector3(x, y, 0); }
 		public static void SetMouseButton(int button, bool down) { SetKey(MouseName(button), down); }
 
-		// Unity's key names: "space", "escape", "up arrow", ...; a change made during a frame counts from the next one.
+		// Unity's key names: "space", "escape", "up arrow", ...; the host sets them between frames.
 		public static void SetKey(string name, bool down) {
 			name = name.ToLowerInvariant();
-			if (inFrame) pending.Add(new KeyValuePair<string, bool>(name, down));
-			else Apply(name, down);
-		}
-
-		static void Apply(string name, bool down) {
 			if (down) { if (held.Add(name)) pressed.Add(name); }
 			else if (held.Remove(name)) released.Add(name);
-		}
-
-		public static void BeginFrame() {
-			inFrame = true;
-			foreach (KeyValuePair<string, bool> change in pending) Apply(change.Key, change.Value);
-			pending.Clear();
 		}
 
 		public static void EndFrame() {
 			pressed.Clear();
 			released.Clear();
-			inFrame = false;
 		}
 	}
 }
