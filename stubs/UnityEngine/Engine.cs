@@ -307,7 +307,6 @@ namespace UnityEngine
 		internal static GameObject Clone(GameObject source, Transform parent, Dictionary<object, object> map) {
 			var go = new GameObject(source.name);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.activeSelf = source.activeSelf;
 			map[source] = go;
 			map[source.transform] = go.transform;

@@ -80,7 +80,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal bool activeSelf = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") {}
 		public GameObject(string name) {
@@ -109,7 +108,6 @@ namespace UnityEngine
 			Engine.Added(c);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component { return (T) AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) {
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
@@ -233,7 +231,6 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public int childCount { get { return children.Count; } }
 
 		public Vector3 TransformPoint(Vector3 point) {
 			return position + rotation * Vector3.Scale(localScale, point);

@@ -6,7 +6,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -24,7 +23,6 @@ namespace UnityEngine
 	{
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
 			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
 		}
 
