@@ -82,7 +82,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void ClassicLevel_KillingAllEnemiesWinsAndHomeGoesToTheMenu() {
+	public void ClassicLevel_KillingAllEnemiesWinsAndNextLoadsTheNextLevel() {
 		host.Open("ClassicModeLevel1");
 		Find<LevelController>().privateCount = 2;
 		host.Wait(2.5f);
@@ -93,11 +93,12 @@ public class JobTests : GameTest
 		Assert.False(Shown("Mission Accomplished"));
 		Shoot(privates[1]);
 		Assert.True(WaitFor(() => Shown("Mission Accomplished (Level 1)"), 2));
-		Assert.True(WaitFor(() => Drawn("hudHomeButtonTexture"), 10));
+		Assert.True(WaitFor(() => Drawn("hudResumeButtonTexture"), 10));
 		Assert.True(Shown("Soldiers killed :"));
-		host.Click(512, 665);
-		host.Frames(1);
-		Assert.Equal("MainMenu", Engine.CurrentScene);
+		host.Wait(5); // long after the slow motion has stopped
+		host.Click(589, 665);
+		Assert.True(WaitFor(() => Shown("Level 2"), 3));
+		Assert.Equal("ClassicModeLevel2", Engine.CurrentScene);
 	}
 
 	[Fact]

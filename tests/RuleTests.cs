@@ -619,4 +619,46 @@ public class RuleTests : GameTest
 		Assert.Equal(1, Shown("Achievement: A Perfect Shot"));
 		Assert.Equal("3000", ScoreLabel());
 	}
+
+	void Click(string texture) {
+		Vector2 c = Drawn(texture).Last().Rect.center;
+		host.Click(c.x, c.y);
+	}
+
+	[Fact]
+	public void ScoreButtonsShowAfterATankWasDestroyedAndHomeGoesToTheMenu() {
+		Open("ClassicModeLevel1");
+		level.tankPool.Spawn(level.tank.transform, new Vector3(0, 0, 70), Quaternion.identity).SendMessage("ApplyDamage", 11000f);
+		status.Win(level.nextLevel, 1);
+		host.Wait(5);
+		Assert.Equal(1, Shown("Tanks destroyed :"));
+		Assert.True(Drawn("hudRestartButtonTexture").Any() && Drawn("hudResumeButtonTexture").Any());
+		Click("hudHomeButtonTexture");
+		host.Frames(1);
+		Assert.Equal("MainMenu", Engine.CurrentScene);
+	}
+
+	[Fact]
+	public void RestartKeepsASurvivalLevelASurvivalLevel() {
+		NoticesSeen();
+		// From the pause menu.
+		LevelController.level = 4;
+		Open("ClassicModeLevel4");
+		host.Wait(6);
+		host.Click(988, 35);
+		Click("hudRestartButtonTexture");
+		host.Frames(1);
+		Assert.Equal("ClassicModeLevel4", Engine.CurrentScene);
+		output.GetStringBuilder().Clear();
+		host.Wait(5);
+		Assert.Equal(1, Shown("Survive until 1:30"));
+
+		// From the score screen.
+		Find<StatusController>().Die();
+		host.Wait(4);
+		Click("hudRestartButtonTexture");
+		host.Frames(1);
+		Assert.Equal("ClassicModeLevel4", Engine.CurrentScene);
+		Assert.Equal(4, LevelController.level);
+	}
 }

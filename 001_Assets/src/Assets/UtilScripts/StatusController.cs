@@ -1461,7 +1461,7 @@ public partial class StatusController : MonoBehaviour {
 					else if (LevelController.isInEndlessMode) { Application.LoadLevel("EndlessMode"); }
 					else {
 						LevelController.level = levelNumber;
-						Application.LoadLevel("ClassicModeLevel2");
+						Application.LoadLevel(levelIsSurvival ? "ClassicModeLevel4" : "ClassicModeLevel2");
 					}
 					Time.timeScale = 1;
 				}
@@ -1484,10 +1484,11 @@ public partial class StatusController : MonoBehaviour {
 					} else if (LevelController.isInEndlessMode) { Application.LoadLevel("EndlessMode"); }
 					else {
 						LevelController.level = levelNumber;
-						Application.LoadLevel("ClassicModeLevel2");
+						Application.LoadLevel(levelIsSurvival ? "ClassicModeLevel4" : "ClassicModeLevel2");
 					}
 				} else if (view.isUpTouchIn(ComputeHUDRightPauseControlButtonRect())) {
 					settings.shouldShowRevMobAd = true;
+					Time.timeScale = 1;
 					level.StartCoroutine(level.FadeOutSoundAndLoadLevel(nextLevel));
 				}
 			}
