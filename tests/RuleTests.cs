@@ -661,4 +661,35 @@ public class RuleTests : GameTest
 		Assert.Equal("ClassicModeLevel4", Engine.CurrentScene);
 		Assert.Equal(4, LevelController.level);
 	}
+
+	[Fact]
+	public void PauseButtonsAreDrawnWhereTheyAreClickedWhileANoticeScalesIn() {
+		Open("ClassicModeLevel1");
+		host.Wait(4.3f - Time.time); // "The bazooka is available ..." has just begun to scale in
+		host.Click(988, 35);
+		Assert.Equal(status.ComputeHUDMiddlePauseControlButtonRect(), Drawn("hudHomeButtonTexture").Single().Rect);
+		Assert.Equal(status.ComputeHUDLeftPauseControlButtonRect(), Drawn("hudRestartButtonTexture").Single().Rect);
+		Assert.Equal(status.ComputeHUDRightPauseControlButtonRect(), Drawn("hudResumeButtonTexture").Single().Rect);
+	}
+
+	[Fact]
+	public void ATanksShellFliesToThePlayerAndHurts() {
+		UnityEngine.Random.seed = 1;
+		Open("ClassicModeLevel4"); // a survival level goes on without enemies
+		level.privateCount = 0; // only the tank shoots
+		foreach (PrivateBehaviour soldier in Host.Targets().OfType<PrivateBehaviour>()) soldier.ApplyDamage(1000);
+		level.tankPool.Spawn(level.tank.transform, new Vector3(0, 0, 35), Quaternion.identity);
+		for (float health = status.health; Time.time < 60 && status.health == health; ) host.Wait(1);
+		Assert.InRange(status.health, 100 - 45, 100 - 30); // one shell's damage
+	}
+
+	[Fact]
+	public void AnAchievementEarnedWithANewHighScoreIsShownAfterIt() {
+		Open("ClassicModeLevel1");
+		status.Scores(100);
+		status.Win(level.nextLevel, 1); // no shot hit: "Peace Maker"
+		host.Wait(10);
+		Assert.Equal(1, Shown("Highscore: 100"));
+		Assert.Equal(1, Shown("Achievement: Peace Maker"));
+	}
 }

@@ -250,6 +250,7 @@ using System.Collections.Generic;
 				Social.ReportScore(score, IDLevelScore[level-1], delegate(bool success) {
 					GeneralSettings.Log( success ? "Reported score successfully" : "Failed to report score");
 				});
+				currentAchievementIDs.Add(IDLevelScore[level-1]);
 				currentAchievementNames.Add("Highscore" + ": " + score.ToString());
 			}
 		}

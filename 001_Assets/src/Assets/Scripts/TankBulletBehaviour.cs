@@ -38,6 +38,11 @@ public partial class TankBulletBehaviour : MonoBehaviour {
 	}
 	
 	public virtual void OnSpawned () {
+		if (particleSystemPool == null)
+		{
+			tankBulletPool = PoolManager.Pools["TankBulletPool"];
+			particleSystemPool = PoolManager.Pools["ParticleSystemPool"];
+		}
 		Vector3 position = transform.TransformPoint(Vector3.forward * -1);
 		Quaternion rotation = Quaternion.LookRotation(position - transform.position);
 		fire = particleSystemPool.Spawn(fireType.transform, transform.position, rotation).GetComponent(typeof(ParticleSystem)) as ParticleSystem;

@@ -404,6 +404,7 @@ public partial class StatusController : MonoBehaviour {
 		GUISkin oldGUISkin = GUI.skin;
 		float progress;
 		float oldColorAlpha = GUI.color.a;
+		Matrix4x4 matrixBackup = GUI.matrix;
 		GUI.skin = hudNotificationSkin;
 		if (isShowingNotification) {
 			string message = notifications[0];
@@ -424,6 +425,7 @@ public partial class StatusController : MonoBehaviour {
 		}
 		GUI.skin = oldGUISkin;
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, oldColorAlpha);
+		GUI.matrix = matrixBackup;
 	}
 	public virtual float currentHealth {
 		get { return health; }
