@@ -110,6 +110,9 @@ public static class Scenes
 			level.privateCount = level.tankCount = level.hummerCount = level.healthBoxCount = 0;
 			level.ammoAKBoxCount = level.ammoMGBoxCount = level.ammoBZBoxCount = 0;
 			level.privateMinTick = 1000;
+			// The tutorial turns these on at their steps.
+			status.showStatusBars = status.showShootButton = status.showWeaponsSelector = false;
+			weapons.BZEnabled = false;
 		}
 		level.playerObject = player;
 		level.weaponsObject = weaponsObject;

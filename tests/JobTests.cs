@@ -144,9 +144,11 @@ public class JobTests : GameTest
 		Tap(); // Welcome
 		Tap(); // Pause: you can skip the tutorial
 		Assert.True(WaitFor(() => Shown("Move around 360 degrees"), 5));
+		Assert.False(Drawn("hudHealthTexture") || Drawn("hudSelectButtonTexture")); // each HUD part comes at its step
 		Tap();
 		host.Key("right", 9.5f);
 		Assert.True(WaitFor(() => Shown("press the button to shoot"), 3));
+		Assert.True(Drawn("hudHealthTexture") && !Drawn("hudSelectButtonTexture"));
 		Tap();
 		Assert.True(WaitFor(() => Shown("Destroy the falling box"), 1));
 		Shoot(Host.Targets().OfType<BoxBehaviour>().First(b => !b.hit));
