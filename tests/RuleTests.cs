@@ -38,6 +38,12 @@ public class RuleTests : GameTest
 
 	static IEnumerable<GUI.DrawnTexture> Drawn(string name) { return GUI.Textures.Where(t => t.Name == name); }
 
+	// Clicks the middle of the texture where it was last drawn.
+	void Click(string texture) {
+		Vector2 c = Drawn(texture).Last().Rect.center;
+		host.Click(c.x, c.y);
+	}
+
 	// The HUD's score: the label drawn over the score texture.
 	static string ScoreLabel() {
 		Rect r = Drawn("hudScoreTexture").Single().Rect;
@@ -620,11 +626,6 @@ public class RuleTests : GameTest
 		Assert.Equal("3000", ScoreLabel());
 	}
 
-	void Click(string texture) {
-		Vector2 c = Drawn(texture).Last().Rect.center;
-		host.Click(c.x, c.y);
-	}
-
 	[Fact]
 	public void ScoreButtonsShowAfterATankWasDestroyedAndHomeGoesToTheMenu() {
 		Open("ClassicModeLevel1");
@@ -642,7 +643,6 @@ public class RuleTests : GameTest
 	public void RestartKeepsASurvivalLevelASurvivalLevel() {
 		NoticesSeen();
 		// From the pause menu.
-		LevelController.level = 4;
 		Open("ClassicModeLevel4");
 		host.Wait(6);
 		host.Click(988, 35);
