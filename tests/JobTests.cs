@@ -197,7 +197,7 @@ public class JobTests : GameTest
 		Assert.InRange(Mathf.DeltaAngle(yaw, Yaw()), 35, 50);
 
 		settings.IsBeginnerModeEnabled = true;
-		UnityEngine.Random.seed = 1;
+		UnityEngine.Random.seed = 9;
 		host.Open("ClassicModeLevel1");
 		host.Frames(1);
 		Assert.Equal(new Vector2(512, 384), Crosshair());
@@ -234,6 +234,7 @@ public class JobTests : GameTest
 
 	[Fact]
 	public void Enemies_APrivateParachutesInLandsRunsAndShootsThePlayerFromItsSide() {
+		UnityEngine.Random.seed = 17; // a private that comes from the left
 		host.Open("ClassicModeLevel1");
 		Find<LevelController>().privateCount = 1;
 		StatusController status = Find<StatusController>();

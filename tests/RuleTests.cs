@@ -108,15 +108,16 @@ public class RuleTests : GameTest
 	public void SpawnQuadrantIsTheEmptiestByPoolEntityPositions() {
 		Open("ClassicModeLevel1");
 		foreach (Transform t in level.privatePool) level.privatePool.Despawn(t);
-		// The code counts by x and by height (y), not by z: landed entities fall in the northeast (x >= 0)
-		// or the southwest (x < 0); one in the air with x < 0 is in the northwest. Boxes count as enemies do.
+		// East is +x, north is +z, whatever the height. Boxes count as enemies do.
 		SpawnPrivateAt(new Vector3(10, 0, 5));
-		SpawnPrivateAt(new Vector3(10, 0, -5));
+		PrivateBehaviour flying = SpawnPrivateAt(new Vector3(10, 20, -5));
 		level.healthBoxPool.Spawn(level.healthBox.transform, new Vector3(-10, 0, -5), Quaternion.identity);
-		PrivateBehaviour flying = SpawnPrivateAt(new Vector3(-10, 20, 5));
 		for (int seed = 0; seed < 20; seed++) {
 			UnityEngine.Random.seed = seed;
-			Assert.Equal(LevelController.Quadrant.Southeast, level.SelectSpawnQuadrant());
+			Assert.Equal(LevelController.Quadrant.Northwest, level.SelectSpawnQuadrant());
+			// New enemies come from there.
+			Vector3 small = level.ComputeSmallEntitySpawnPosition(), big = level.ComputeBigEntitySpawnPosition();
+			Assert.True(small.x < 0 && small.z > -1e-3f && big.x < 0 && big.z > -1e-3f, small + " " + big);
 		}
 
 		// Two empty quadrants: either, at random, never a fuller one.

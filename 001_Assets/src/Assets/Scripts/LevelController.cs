@@ -249,15 +249,15 @@ public partial class LevelController : MonoBehaviour
 			entity = (( (Transform)entityEnumerator.Current )as Transform);
 			entityInstance = ((Component) entity).gameObject;
 			UnityScript.Lang.UnityRuntimeServices.Update(entityEnumerator, entity);
-			if ((!(entityInstance.transform.position.x < 0) && !(entityInstance.transform.position.y < 0)))
+			if ((!(entityInstance.transform.position.x < 0) && !(entityInstance.transform.position.z < 0)))
 			{
 				northeastEntitiesCount++;
 			}
-			else if ((!(entityInstance.transform.position.x < 0) && !(entityInstance.transform.position.y > 0)))
+			else if ((!(entityInstance.transform.position.x < 0) && !(entityInstance.transform.position.z > 0)))
 			{
 				southeastEntitiesCount++;
 			}
-			else if ((!(entityInstance.transform.position.x > 0) && !(entityInstance.transform.position.y > 0)))
+			else if ((!(entityInstance.transform.position.x > 0) && !(entityInstance.transform.position.z > 0)))
 			{
 				southwestEntitiesCount++;
 			}
@@ -318,7 +318,7 @@ public partial class LevelController : MonoBehaviour
 		{
 			rotation = Random.Range(270, 360);
 		}
-		return new Vector3(Mathf.Cos(rotation) * distance, height, Mathf.Sin(rotation) * distance);
+		return new Vector3(Mathf.Sin(rotation * Mathf.Deg2Rad) * distance, height, Mathf.Cos(rotation * Mathf.Deg2Rad) * distance);
 	}
 	
 	public virtual Vector3  ComputeBigEntitySpawnPosition (){
@@ -341,7 +341,7 @@ public partial class LevelController : MonoBehaviour
 		{
 			rotation = Random.Range(270, 360);
 		}
-		return new Vector3(Mathf.Cos(rotation) * distance, 0, Mathf.Sin(rotation) * distance);
+		return new Vector3(Mathf.Sin(rotation * Mathf.Deg2Rad) * distance, 0, Mathf.Cos(rotation * Mathf.Deg2Rad) * distance);
 	}
 	
 	public virtual int  GetEntitiyCountOf ( string type  ){
