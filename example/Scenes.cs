@@ -75,7 +75,6 @@ public static class Scenes
 		Art(Add<FontManager>(player));
 		StatusController status = Art(Add<StatusController>(player));
 		status.hudScoreTopHeaderMargin = 0.1f; // the script's 2000 screens down would put the score screen out of sight
-		status.hudScoreButtonsDelay = 0; // the slow motion after the end lets only about 3 s pass: the script's 4 s never end
 		Art(Add<StatsController>(player));
 		Add<ViewController>(player);
 

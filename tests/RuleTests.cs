@@ -634,6 +634,12 @@ public class RuleTests : GameTest
 		status.Win(level.nextLevel, 1);
 		host.Wait(5);
 		Assert.Equal(1, Shown("Tanks destroyed :"));
+		// The rows start the content margin below the header.
+		Rect header = GUI.Labels.First(l => l.Text.StartsWith("Mission Accomplished")).Rect, score = GUI.Labels.First(l => l.Text == "Score :").Rect;
+		Assert.Equal(header.yMax + status.hudScoreTopContentMargin * Screen.height, score.y, 0);
+		// The buttons come hudScoreButtonsDelay (4 s) of real time after the last row, though the slow motion stops the game's time.
+		Assert.False(Drawn("hudRestartButtonTexture").Any());
+		host.Wait(4);
 		Assert.True(Drawn("hudRestartButtonTexture").Any() && Drawn("hudResumeButtonTexture").Any());
 		Click("hudHomeButtonTexture");
 		host.Frames(1);
@@ -656,6 +662,8 @@ public class RuleTests : GameTest
 
 		// From the score screen.
 		Find<StatusController>().Die();
+		host.Wait(4);
+		Assert.False(Drawn("hudRestartButtonTexture").Any()); // the buttons' delay holds without a tank too
 		host.Wait(4);
 		Click("hudRestartButtonTexture");
 		host.Frames(1);

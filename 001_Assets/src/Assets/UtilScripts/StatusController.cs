@@ -653,7 +653,7 @@ public partial class StatusController : MonoBehaviour {
 
 		yield return new WaitForSeconds(1);
 
-		float scoreTopContentMargin = hudScoreTopHeaderMargin;
+		float scoreTopContentMargin = hudScoreTopContentMargin;
 		float hudScoreContentHeight = hudScoreContentIPadHeight;
 		
 		currentY += scoreTopContentMargin * Screen.height;
@@ -735,8 +735,11 @@ public partial class StatusController : MonoBehaviour {
 			         0.75f, tanksDestroyed.ToString());
 			currentY += hudScoreContentHeight * Screen.height;
 			
-			yield return new WaitForSeconds(0.15f + hudScoreButtonsDelay);
+			yield return new WaitForSeconds(0.15f);
 		}
+		// The slow motion stops the game's time: the delay runs on real time.
+		float buttonsTimestamp = Time.realtimeSinceStartup;
+		while (Time.realtimeSinceStartup - buttonsTimestamp < hudScoreButtonsDelay) yield return null;
 
 		showScoreButtons = true;
 	}
