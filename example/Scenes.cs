@@ -287,9 +287,10 @@ public static class Scenes
 		return l18n;
 	}
 
-	// Blank art for each art field left empty: a texture, skin or font named after the field it fills.
+	// Blank art for each art field left empty: a texture, skin or font named after the field it fills
+	// (StatusController's HUD texture aliases are private: the art for them is not in the scripts either).
 	public static T Art<T>(T component) where T : Component {
-		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)) {
 			if (f.GetValue(component) != null) continue;
 			if (f.FieldType == typeof(Texture) || f.FieldType == typeof(Texture2D)) f.SetValue(component, Texture(f.Name));
 			else if (f.FieldType == typeof(GUISkin)) f.SetValue(component, new GUISkin { name = f.Name });
