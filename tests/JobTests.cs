@@ -64,6 +64,14 @@ public class JobTests : GameTest
 		host.Wait(2);
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 		Assert.Contains("scene WebPromoScene", output.ToString());
+
+		// The scene names the one that follows.
+		host.Open("IntroScreen");
+		Find<IntroScreenController>().nextScene = "Credits";
+		host.Wait(1.5f);
+		host.Key("space", 0.1f);
+		host.Wait(2);
+		Assert.Equal("Credits", Engine.CurrentScene);
 	}
 
 	[Fact]

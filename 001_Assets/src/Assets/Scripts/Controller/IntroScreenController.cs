@@ -60,7 +60,7 @@ public class IntroScreenController : MonoBehaviour {
 		}
 		else
 		{
-			Application.LoadLevel("WebPromoScene");
+			Application.LoadLevel(nextScene);
 		}
 	}
 	
