@@ -203,6 +203,9 @@ public class JobTests : GameTest
 		float yaw = Yaw();
 		host.Key("right", 1);
 		Assert.InRange(Mathf.DeltaAngle(yaw, Yaw()), 35, 50);
+		// The turn regions: a strip at each side.
+		Assert.Contains(GUI.Textures, t => t.Name == "whiteSquareTexture" && t.Rect.x == 0 && t.Rect.width > 0);
+		Assert.Contains(GUI.Textures, t => t.Name == "whiteSquareTexture" && t.Rect.xMax == Screen.width && t.Rect.width > 0);
 
 		settings.IsBeginnerModeEnabled = true;
 		UnityEngine.Random.seed = 9;

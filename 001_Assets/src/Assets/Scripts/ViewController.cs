@@ -79,6 +79,8 @@ using UnityEngine;
 		var regionHeight=Screen.height*regionsSize;
 		var regionWidth=Screen.width*regionsSize;
 		bottomRegion=new Rect(0, 0, Screen.width, regionHeight);
+		leftRegion=new Rect(0, 0, regionWidth, Screen.height);
+		rightRegion=new Rect(Screen.width-regionWidth, 0, regionWidth, Screen.height);
 		topRegion=new Rect(0, Screen.height-regionHeight, Screen.width, regionHeight);
 		targetRegion=new Rect(0, bottomMargin, Screen.width, Screen.height-bottomMargin);
 	}
