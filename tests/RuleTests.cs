@@ -464,6 +464,12 @@ public class RuleTests : GameTest
 		Assert.True(thumbnail("hudSelectAKThumbnail").Value.xMax < select.x);
 		Assert.True(thumbnail("hudSelectMGThumbnail").Value.x > select.xMax);
 		release();
+
+		// A change cut off by Disable does not lock the selector once the weapons are enabled again.
+		weapons.selectedWeapon = WeaponsController.WeaponType.AK;
+		weapons.Disable();
+		weapons.Enable();
+		Assert.True(weapons.isChangeWeaponEnabled);
 	}
 
 	[Fact]

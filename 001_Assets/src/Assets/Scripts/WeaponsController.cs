@@ -105,6 +105,7 @@ public partial class WeaponsController : MonoBehaviour
 
     public void Enable() {
         wpEnabled = true;
+        isOnChange = false;
         StartCoroutine(ShowWeapons());
         StartShootCoroutine(currentWeapon);
     }
