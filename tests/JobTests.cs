@@ -154,7 +154,9 @@ public class JobTests : GameTest
 		Assert.True(WaitFor(() => Shown("Move around 360 degrees"), 5));
 		Assert.False(Drawn("hudHealthTexture") || Drawn("hudSelectButtonTexture")); // each HUD part comes at its step
 		Tap();
-		host.Key("right", 9.5f);
+		host.Key("right", 5);
+		host.Frames(1); // a pause keeps the turn so far
+		host.Key("right", 4.5f);
 		Assert.True(WaitFor(() => Shown("press the button to shoot"), 3));
 		Assert.True(Drawn("hudHealthTexture") && !Drawn("hudSelectButtonTexture"));
 		Tap();

@@ -260,8 +260,8 @@ public class TutorialController : LevelController
 			
 			var angleDiff = Mathf.DeltaAngle(angleA, angleB); 
 			
-			if((angleDiff >= 0 && currentAngle < 0) ||
-			   (angleDiff <= 0 && currentAngle > 0))
+			if((angleDiff > 0 && currentAngle < 0) ||
+			   (angleDiff < 0 && currentAngle > 0))
 			{
 				if(timeWhenNotificationLastShown == 0 ||
 					Time.time - timeWhenNotificationLastShown 
