@@ -74,7 +74,6 @@ public partial class PrivateBehaviour : MonoBehaviour {
 	public UILabel rotationLabel;
 
 	public virtual void Awake() {
-		bool adjust=true;
 		useGUILayout = false;
 		
 		GameObject character = GameObject.Find("Player");
@@ -87,7 +86,7 @@ public partial class PrivateBehaviour : MonoBehaviour {
 		
 		gameObject.SetActiveRecursively(false);
 
-		if (isInEndlessMode==adjust) InvokeRepeating("UpdateEndlessAgresivity", 45.0f, 25.0f);
+		if (isInEndlessMode) InvokeRepeating("UpdateEndlessAgresivity", 45.0f, 25.0f);
 		else InvokeRepeating("UpdateClasicAgresivity", 14.0f, 12.0f);
 	}
 
@@ -188,7 +187,7 @@ public partial class PrivateBehaviour : MonoBehaviour {
 	}
 	
 	public virtual System.Collections.IEnumerator MoveTo(Vector3 to) {
-		float linealDelta = new float();
+		float linealDelta = 0f;
 		
 		animation.CrossFade("run");
 		yield return StartCoroutine("HeadTo", Quaternion.LookRotation(to - transform.position));
@@ -257,7 +256,7 @@ public partial class PrivateBehaviour : MonoBehaviour {
 	public virtual bool AmIGoingToThrowAShell() {
 		if (shells > 0) {
 			shells--;
-			return AmIGoingToShoot(1) && Random.value < ((float) shells + 1.0f) / maxShells;
+			return AmIGoingToShoot(1) && Random.value < (shells + 1.0f) / maxShells;
 		}
 		return false;
 	}
@@ -276,8 +275,8 @@ public partial class PrivateBehaviour : MonoBehaviour {
 		get {
 			float deltaTime = Time.time - spawnTimestamp;
 			float timeFactor = (deltaTime > timeLimitScore) ? 0 : (1 - deltaTime / timeLimitScore);
-			int reroute = (!landed) ? 0 : 50;
-			return (int) (baseScore + timeFactor * extraScore + reroute);
+			int landedBonus = (!landed) ? 0 : 50;
+			return (int) (baseScore + timeFactor * extraScore + landedBonus);
 		}
 	}
 	
@@ -388,7 +387,7 @@ public partial class PrivateBehaviour : MonoBehaviour {
 			position.y = transform.position.y - speed * Time.deltaTime;
 			transform.position = position;
 			position = transform.position;
-			position.y = (float) Mathf.Max(transform.position.y, 0);
+			position.y = Mathf.Max(transform.position.y, 0);
 			transform.position = position;
 			yield return null;
 		}

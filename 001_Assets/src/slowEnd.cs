@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class slowEnd : MonoBehaviour
 {
-	public slowEnd()
-	{
-	}
-
 	public virtual void Main()
 	{
 	}

@@ -55,9 +55,9 @@ public partial class TankBehaviour : MonoBehaviour {
 
 	public void Awake () {
 		maxHealth = health;
-        GameObject obj = GameObject.Find("Player");
-        player = obj.GetComponent(typeof(StatusController)) as StatusController;
-        stats = obj.GetComponent(typeof(StatsController)) as StatsController;
+        GameObject playerGameObject = GameObject.Find("Player");
+        player = playerGameObject.GetComponent(typeof(StatusController)) as StatusController;
+        stats = playerGameObject.GetComponent(typeof(StatsController)) as StatsController;
 		level = (LevelController)FindObjectsOfType(typeof(LevelController))[0];
         gameObject.SetActiveRecursively(true);
 	}

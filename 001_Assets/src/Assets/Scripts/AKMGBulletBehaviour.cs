@@ -64,14 +64,14 @@ public class AKMGBulletBehaviour : MonoBehaviour
 	public virtual void FixedUpdate()
 	{
 		RaycastHit raycastHit = default(RaycastHit);
-		float num = speed * Time.fixedDeltaTime;
-		if (Physics.Raycast(transform.position, direction, out raycastHit, num))
+		float stepDistance = speed * Time.fixedDeltaTime;
+		if (Physics.Raycast(transform.position, direction, out raycastHit, stepDistance))
 		{
 			if (raycastHit.collider.gameObject.tag == "Scenery")
 			{
 				Transform floorTransform = particleSystemPool.Spawn(floorExplosion.transform, raycastHit.point, Quaternion.identity);
-				ParticleSystem particleSystem = (ParticleSystem)floorTransform.GetComponent(typeof(ParticleSystem));
-				particleSystemPool.Despawn(floorTransform, ((ParticleSystem)floorTransform.GetComponent(typeof(ParticleSystem))).duration);
+				ParticleSystem floorParticleSystem = (ParticleSystem)floorTransform.GetComponent(typeof(ParticleSystem));
+				particleSystemPool.Despawn(floorTransform, floorParticleSystem.duration);
 			}
 			if (raycastHit.collider.gameObject.tag == "Enemy")
 			{
@@ -79,19 +79,19 @@ public class AKMGBulletBehaviour : MonoBehaviour
 				raycastHit.collider.gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(minDamage, maxDamage));
 				if (raycastHit.collider.gameObject.name == "Private")
 				{
-					Vector3 vector = raycastHit.collider.gameObject.transform.position - raycastHit.point;
-					Quaternion lookRotation = Quaternion.LookRotation(vector);
+					Vector3 bloodDirection = raycastHit.collider.gameObject.transform.position - raycastHit.point;
+					Quaternion lookRotation = Quaternion.LookRotation(bloodDirection);
 					Vector3 position = raycastHit.collider.gameObject.transform.position + new Vector3(0f, bloodExplosionHeight, 0f);
-					Transform transform2 = particleSystemPool.Spawn(bloodExplosion.transform, position, lookRotation);
-					ParticleSystem particleSystem2 = (ParticleSystem)transform2.GetComponent(typeof(ParticleSystem));
-					particleSystem2.renderer.material.mainTexture = ((!settings.IsRedBloodEnabled) ? greenBloodT : redBloodT);
-					particleSystemPool.Despawn(transform2, particleSystem2.duration);
+					Transform bloodTransform = particleSystemPool.Spawn(bloodExplosion.transform, position, lookRotation);
+					ParticleSystem bloodParticleSystem = (ParticleSystem)bloodTransform.GetComponent(typeof(ParticleSystem));
+					bloodParticleSystem.renderer.material.mainTexture = ((!settings.IsRedBloodEnabled) ? greenBloodT : redBloodT);
+					particleSystemPool.Despawn(bloodTransform, bloodParticleSystem.duration);
 				}
 				if (raycastHit.collider.gameObject.name == "Tank" || raycastHit.collider.gameObject.name == "Hummer")
 				{
-					Transform transform3 = particleSystemPool.Spawn(sparkExplosion.transform, raycastHit.point, Quaternion.identity);
-					ParticleSystem particleSystem3 = (ParticleSystem)transform3.GetComponent(typeof(ParticleSystem));
-					particleSystemPool.Despawn(transform3.transform, particleSystem3.duration);
+					Transform sparkTransform = particleSystemPool.Spawn(sparkExplosion.transform, raycastHit.point, Quaternion.identity);
+					ParticleSystem sparkParticleSystem = (ParticleSystem)sparkTransform.GetComponent(typeof(ParticleSystem));
+					particleSystemPool.Despawn(sparkTransform, sparkParticleSystem.duration);
 				}
 			}
 			if (raycastHit.collider.gameObject.tag == "Box")
@@ -106,9 +106,9 @@ public class AKMGBulletBehaviour : MonoBehaviour
 				ShellBehaviour shellBehaviour = raycastHit.collider.gameObject.GetComponent(typeof(ShellBehaviour)) as ShellBehaviour;
 				shellBehaviour.Hit();
 			}
-			Vector3 position2 = transform.position;
-			position2.y = -100f;
-			transform.position = position2;
+			Vector3 hiddenPosition = transform.position;
+			hiddenPosition.y = -100f;
+			transform.position = hiddenPosition;
 			if (!destroyed)
 			{
 				destroyed = true;
@@ -122,7 +122,7 @@ public class AKMGBulletBehaviour : MonoBehaviour
 				}
 			}
 		}
-		transform.position = transform.position + direction * num;
+		transform.position = transform.position + direction * stepDistance;
 		if (!destroyed && (transform.position.magnitude > maxDistance || !(Time.time - timestamp <= maxTimelife)))
 		{
 			destroyed = true;

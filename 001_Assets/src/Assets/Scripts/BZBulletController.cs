@@ -74,9 +74,9 @@ public class BZBulletController : MonoBehaviour
 			particleSystemPool.Despawn(smoke.transform);
 			bzBulletPool.Despawn(transform);
 		}
-		float a = 1f - Vector3.Distance(transform.position, Vector3.zero) / maxVisibleDistance;
+		float alpha = 1f - Vector3.Distance(transform.position, Vector3.zero) / maxVisibleDistance;
 		Color startColor = smoke.startColor;
-		startColor.a = Mathf.Clamp01(a);
+		startColor.a = Mathf.Clamp01(alpha);
 		smoke.startColor = startColor;
 	}
 
@@ -85,33 +85,31 @@ public class BZBulletController : MonoBehaviour
 		yield return new WaitForSeconds(explosionDelay);
 		Collider[] colliders = Physics.OverlapSphere(transform.position, explosionRadius);
 		int i = 0;
-		Collider[] array = colliders;
-		int length = array.Length;
-		while (i < length)
+		while (i < colliders.Length)
 		{
-			if (array[i].gameObject.tag == "Enemy")
+			if (colliders[i].gameObject.tag == "Enemy")
 			{
 				weapons.ReportHitBullet();
-				if (array[i].gameObject.name == "Private")
+				if (colliders[i].gameObject.name == "Private")
 				{
-					PrivateBehaviour privateBehaviour = array[i].gameObject.GetComponent(typeof(PrivateBehaviour)) as PrivateBehaviour;
+					PrivateBehaviour privateBehaviour = colliders[i].gameObject.GetComponent(typeof(PrivateBehaviour)) as PrivateBehaviour;
 					privateBehaviour.ApplyExplosiveDamage(UnityEngine.Random.Range(minDamage, maxDamage), position);
 				}
-				if (array[i].gameObject.name == "Tank" || array[i].gameObject.name == "Hummer")
+				if (colliders[i].gameObject.name == "Tank" || colliders[i].gameObject.name == "Hummer")
 				{
-					array[i].gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(minDamage, maxDamage));
+					colliders[i].gameObject.SendMessage("ApplyDamage", UnityEngine.Random.Range(minDamage, maxDamage));
 				}
 			}
-			if (array[i].gameObject.tag == "Box")
+			if (colliders[i].gameObject.tag == "Box")
 			{
 				weapons.ReportHitBullet();
-				BoxBehaviour boxBehaviour = array[i].gameObject.GetComponent(typeof(BoxBehaviour)) as BoxBehaviour;
+				BoxBehaviour boxBehaviour = colliders[i].gameObject.GetComponent(typeof(BoxBehaviour)) as BoxBehaviour;
 				boxBehaviour.Hit();
 			}
-			if (array[i].gameObject.tag == "Shell")
+			if (colliders[i].gameObject.tag == "Shell")
 			{
 				weapons.ReportHitBullet();
-				ShellBehaviour shellBehaviour = array[i].gameObject.GetComponent(typeof(ShellBehaviour)) as ShellBehaviour;
+				ShellBehaviour shellBehaviour = colliders[i].gameObject.GetComponent(typeof(ShellBehaviour)) as ShellBehaviour;
 				shellBehaviour.Hit();
 			}
 			i++;
@@ -121,38 +119,27 @@ public class BZBulletController : MonoBehaviour
 	public virtual IEnumerator ExplosionHideCoroutine(GameObject expl, int waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		Vector3 vector = expl.transform.position;
-		vector.y = -5f;
-		expl.transform.position = vector;
+		Vector3 hiddenPosition = expl.transform.position;
+		hiddenPosition.y = -5f;
+		expl.transform.position = hiddenPosition;
 	}
 
 	public virtual void FixedUpdate()
 	{
-		float num = speed * Time.fixedDeltaTime;
+		float stepDistance = speed * Time.fixedDeltaTime;
 		RaycastHit raycastHit = default(RaycastHit);
-		if (Physics.Raycast(transform.position, direction, out raycastHit, num) && !destroyed)
+		if (Physics.Raycast(transform.position, direction, out raycastHit, stepDistance) && !destroyed)
 		{
 			destroyed = true;
 			Transform explosion = particleSystemPool.Spawn(explosionType.transform, raycastHit.point, Quaternion.identity);
-			ParticleSystem particleSystem = (ParticleSystem)explosion.GetComponent(typeof(ParticleSystem));
+			ParticleSystem explosionParticleSystem = (ParticleSystem)explosion.GetComponent(typeof(ParticleSystem));
 			AudioSource audioSource = (AudioSource)explosion.GetComponent(typeof(AudioSource));
-			AudioSource audioSource2 = audioSource;
-			int mute;
-			if (!settings.IsAudioEnabled)
-			{
-				mute = 1;
-			}
-			else
-			{
-				mute = 0;
-			}
-			audioSource2.mute = mute != 0;
+			audioSource.mute = !settings.IsAudioEnabled;
 			audioSource.Play();
-			Transform transform2 = particleSystemPool.Spawn(explosionSmokeType.transform, raycastHit.point, Quaternion.identity);
-			ParticleSystem particleSystem2 = (ParticleSystem)transform2.GetComponent(typeof(ParticleSystem));
-			float duration = ((ParticleSystem)explosion.GetComponent(typeof(ParticleSystem))).duration;
+			Transform explosionSmokeTransform = particleSystemPool.Spawn(explosionSmokeType.transform, raycastHit.point, Quaternion.identity);
+			float duration = explosionParticleSystem.duration;
 			particleSystemPool.Despawn(explosion, duration + 1f);
-			particleSystemPool.Despawn(transform2, smoke.duration);
+			particleSystemPool.Despawn(explosionSmokeTransform, smoke.duration);
 			StartCoroutine(ExplosionHideCoroutine(explosion.gameObject, (int)duration));
 			smoke.Stop();
 			particleSystemPool.Despawn(smoke.transform, duration);
@@ -161,7 +148,7 @@ public class BZBulletController : MonoBehaviour
 		}
 		if (!destroyed)
 		{
-			transform.position = transform.position + direction * num;
+			transform.position = transform.position + direction * stepDistance;
 		}
 	}
 }

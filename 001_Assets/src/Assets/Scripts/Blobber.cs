@@ -36,7 +36,7 @@ public class Blobber : MonoBehaviour
 
 	public virtual GameObject Blob {
 		get {
-			return this.blob;
+			return blob;
 		}
 	}
 }

@@ -90,11 +90,11 @@ public partial class TankBulletBehaviour : MonoBehaviour {
 		ParticleSystem explosionParticleSystem = explosion.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 		AudioSource explosionAudioSource = explosion.GetComponent(typeof(AudioSource)) as AudioSource;
 		explosionAudioSource.mute = !settings.IsAudioEnabled;
-		particleSystemPool.Despawn(explosion, (explosion.GetComponent(typeof(ParticleSystem))as ParticleSystem).duration);
+		particleSystemPool.Despawn(explosion, explosionParticleSystem.duration);
 		player.ApplyExplosiveDamage(Random.Range(minDamage, maxDamage));
 		yield return new WaitForSeconds(smoke.startLifetime);
 		particleSystemPool.Despawn(smoke.transform);
 		particleSystemPool.Despawn(fire.transform);
-		tankBulletPool.Despawn(this.gameObject.transform);
+		tankBulletPool.Despawn(gameObject.transform);
 	}
 }

@@ -37,12 +37,11 @@ public class Arrow
 
 	public Arrow(float delay, float x, float y, float r)
 	{
-		Arrow arrow = this;
 		arrows.Add(this);
 		this.delay = delay;
 		rotation = r;
-		rect = arrow.ComputeRect(x, y);
-		center = arrow.ComputeRectCenter(rect);
+		rect = ComputeRect(x, y);
+		center = ComputeRectCenter(rect);
 		timestamp = Time.time;
 	}
 
@@ -83,7 +82,7 @@ public class Arrow
 		{
 			return;
 		}
-		float a = GUI.color.a;
+		float savedAlpha = GUI.color.a;
 		Matrix4x4 matrix = GUI.matrix;
 		if (isOnHide)
 		{
@@ -91,7 +90,7 @@ public class Arrow
 			{
 				trash.Add(this);
 			}
-			float fadeOutAlpha = Mathf.Max((float)0, (float)1 - (Time.time - timestamp) / fadeOutLapse);
+			float fadeOutAlpha = Mathf.Max(0f, 1f - (Time.time - timestamp) / fadeOutLapse);
 			Color color = GUI.color;
 			color.a = fadeOutAlpha;
 			GUI.color = color;
@@ -99,15 +98,15 @@ public class Arrow
 		else if (!(Time.time - timestamp - delay > fadeInLapse))
 		{
 			float fadeInAlpha = (Time.time - timestamp - delay) / fadeInLapse;
-			Color color2 = GUI.color;
-			color2.a = fadeInAlpha;
-			GUI.color = color2;
+			Color fadeInColor = GUI.color;
+			fadeInColor.a = fadeInAlpha;
+			GUI.color = fadeInColor;
 		}
 		GUIUtility.RotateAroundPivot(rotation, center);
 		GUI.DrawTexture(rect, texture);
 		GUI.matrix = matrix;
-		Color color3 = GUI.color;
-		color3.a = a;
-		GUI.color = color3;
+		Color restoredColor = GUI.color;
+		restoredColor.a = savedAlpha;
+		GUI.color = restoredColor;
 	}
 }

@@ -11,9 +11,8 @@ public class rotationlabel : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 vector = label.transform.position - camara2d.transform.position;
-		int num = 20;
-		Vector3 upwards = Vector3.RotateTowards(base.transform.forward, vector, (float)num, (float)0);
+		Vector3 fromCamera = label.transform.position - camara2d.transform.position;
+		Vector3 upwards = Vector3.RotateTowards(transform.forward, fromCamera, 20f, 0f);
 		label.transform.rotation = Quaternion.LookRotation(upwards);
 	}
 }

@@ -1308,7 +1308,6 @@ public partial class StatusController : MonoBehaviour {
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, oldColorAlpha);
 	}
 	public virtual void UpdateSelectState() {
-		bool trueValue = true;
 		if (!showWeaponsSelector) { return; }
 		lastSelectState = isSelectButtonPressed;
 		if (Time.timeScale > 0 && weapons.isChangeWeaponEnabled) {
@@ -1323,7 +1322,7 @@ public partial class StatusController : MonoBehaviour {
 		} else {
 			isSelectButtonPressed = false;
 		}
-		if (lastSelectState == trueValue &&
+		if (lastSelectState &&
 		    !isSelectButtonPressed &&
 		    Mathf.Abs(lastSelectProgress) > hudSelectThreshold) {
 			if (lastSelectProgress < 0 && isLeftWeaponEnabled) { weapons.selectedWeapon = leftWeapon; }

@@ -242,11 +242,11 @@ public partial class HummerBehaviour : MonoBehaviour {
 	
 	public virtual bool isPlayerSeeingMe ()
 	{
-		Vector3 point1 = new Vector3(transform.position.x, 0, transform.position.z);
-		Vector3 point2 = player.transform.InverseTransformPoint(transform.position);
-		float angle = Quaternion.Angle(Quaternion.LookRotation(point1), player.transform.rotation);
+		Vector3 hummerPositionXZ = new Vector3(transform.position.x, 0, transform.position.z);
+		Vector3 hummerDirection = player.transform.InverseTransformPoint(transform.position);
+		float angle = Quaternion.Angle(Quaternion.LookRotation(hummerPositionXZ), player.transform.rotation);
 		float fieldOfView = player.gameObject.camera.fieldOfView * 1.05f;
-		angle = point2.x < 0 ? 360 - angle : angle;
+		angle = hummerDirection.x < 0 ? 360 - angle : angle;
 		return angle <= fieldOfView || angle >= 360 - fieldOfView;
 	}
 	

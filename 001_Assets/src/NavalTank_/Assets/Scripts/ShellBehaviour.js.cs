@@ -60,7 +60,6 @@ public partial class ShellBehaviour : MonoBehaviour
         if(!hit){
             hit = true;
             ParticleSystem thisExplosion = particleSystemPool.Spawn(explosionType.transform, transform.position, Quaternion.identity).GetComponent<ParticleSystem>(); //Cogemos el explosionType y lo spawneamos en su posicion y sin rotacion
-            ParticleSystem particleSystem = thisExplosion.GetComponent<ParticleSystem>();
             AudioSource audioSource = thisExplosion.GetComponent<AudioSource>();
             audioSource.mute = !settings.IsAudioEnabled;
             renderer.enabled = false;
