@@ -165,8 +165,8 @@ public partial class HummerBehaviour : MonoBehaviour {
 		Quaternion lookQuaternion = Quaternion.LookRotation(lookVector.normalized);
 		Vector3 forwardA = lookQuaternion * Vector3.forward;
 		Vector3 forwardB = transform.rotation * Vector3.forward;
-		float angleA = Mathf.Atan2(forwardA.x, forwardA.z) * 57.29578f;
-		float angleB = Mathf.Atan2(forwardB.x, forwardB.z) * 57.29578f;
+		float angleA = Mathf.Atan2(forwardA.x, forwardA.z) * Mathf.Rad2Deg;
+		float angleB = Mathf.Atan2(forwardB.x, forwardB.z) * Mathf.Rad2Deg;
 		float angleDiff = Mathf.DeltaAngle(angleA, angleB);
 		float timeWhenAnimationStarted = Time.time;
 		float linealDelta = runningSpeed * Time.deltaTime;
