@@ -4,7 +4,4 @@ using UnityEngine;
 [Serializable]
 public class slowEnd : MonoBehaviour
 {
-	public virtual void Main()
-	{
-	}
 }

@@ -116,7 +116,6 @@ using UnityEngine;
 		get
 		{
 			Vector2 touch;
-			touch=default(Vector2);
 			touch=Input.mousePosition;
 			return (new Vector3(touch.x,touch.y, 0));
 		}
@@ -215,9 +214,6 @@ using UnityEngine;
 	
 	public virtual void  UpdateViewPoint()
 	{
-		float x;
-		x=default(float);
-		
 		// yep, these info, because it's not frame rate independant
 		if (Input.GetAxis("up") != 0) {viewPoint.RotateXZ(0);viewPoint.MoveY(1.4f);}
 		if (Input.GetAxis("down") != 0) {viewPoint.RotateXZ(0);viewPoint.MoveY(-1.4f);}
@@ -232,7 +228,7 @@ using UnityEngine;
 	{
 		if (isTouchLooked) {
 			float x;
-			x=default(float);
+			x=0f;
 			if (!targetRegion.Contains(movementVector))
 			{
 				var radius=58;
@@ -287,9 +283,5 @@ using UnityEngine;
 		var result=value-Mathf.Sign(value)*deceleration;
 		// sign has changed look, we are out of deceleration fade effect, decelerated value is 0
 		return (Mathf.Sign(value-Mathf.Sign(value)*deceleration)!=Mathf.Sign(value)?0:result);
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

@@ -4,7 +4,4 @@ using UnityEngine;
 [Serializable]
 public class leergardar : MonoBehaviour
 {
-	public virtual void Main()
-	{
-	}
 }
