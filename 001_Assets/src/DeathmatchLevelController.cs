@@ -5,13 +5,9 @@ using UnityEngine;
 [Serializable]
 public class DeathmatchLevelController : LevelController
 {
-	public DeathmatchLevelController()
-	{
-	}
-
 	public override void Init()
 	{
-		l18n = (L18n)base.GetComponent(typeof(L18n));
+		l18n = (L18n)GetComponent(typeof(L18n));
 		player.Notify(RuntimeServices.op_Addition(RuntimeServices.op_Addition(l18n.Get("Level"), " "), LevelController.level));
 		player.Notify(l18n.Get("Defeat all enemies"));
 		progressBarCount = privateCount + tankCount + hummerCount;

@@ -5,10 +5,6 @@ using UnityEngine;
 [Serializable]
 public class EndlessLevelController : LevelController
 {
-	public EndlessLevelController()
-	{
-	}
-
 	public override void Init()
 	{
 		privateCount = 9999999;
@@ -18,7 +14,7 @@ public class EndlessLevelController : LevelController
 		ammoAKBoxCount = 9999999;
 		ammoMGBoxCount = 9999999;
 		ammoBZBoxCount = 9999999;
-		l18n = (L18n)base.GetComponent(typeof(L18n));
+		l18n = (L18n)GetComponent(typeof(L18n));
 		player.Notify(l18n.Get("Endless Mode"));
 		player.hudSurviveTimeEnabled = true;
 		player.levelIsEndless = true;

@@ -65,7 +65,7 @@ public partial class LevelController : MonoBehaviour
 		int Na = 0;
 		TextAsset levelFile = null ;
 		UnityScript.Lang.Array levelsArray = new UnityScript.Lang.Array(16);
-		levelFile = ( (TextAsset)Resources.Load("ClasicModeLevels/LevelsFile")as TextAsset);
+		levelFile = Resources.Load("ClasicModeLevels/LevelsFile") as TextAsset;
 		for ( ; Na <= 15 ; Na++)
 		{
 			levelsArray = (UnityScript.Lang.Array)(System.Array)levelFile.text.Split( new char[] {","[0] });
@@ -82,53 +82,53 @@ public partial class LevelController : MonoBehaviour
 	}
 	
 	public virtual  void  assingLevelParameters ( UnityScript.Lang.Array miarray ){
-		level = UnityBuiltins.parseInt(((object)miarray[0]).ToString());
+		level = UnityBuiltins.parseInt(miarray[0].ToString());
 		nextLevel = (string)miarray[1];
-		smallEntitiesMinDistance = UnityBuiltins.parseFloat(((object)miarray[2]).ToString());
-		smallEntitiesMaxDistance = UnityBuiltins.parseFloat(((object)miarray[3]).ToString());
-		smallEntitiesMinHeight = UnityBuiltins.parseFloat(((object)miarray[4]).ToString());
-		smallEntitiesMaxHeight = UnityBuiltins.parseFloat(((object)miarray[5]).ToString());
-		bigEntitiesMaxDistance = UnityBuiltins.parseFloat(((object)miarray[6]).ToString());
-		bigEntitiesMinDistance = UnityBuiltins.parseFloat(((object)miarray[7]).ToString());
-		privateCount = UnityBuiltins.parseInt(((object)miarray[8]).ToString());
-		privateMinCount = UnityBuiltins.parseInt(((object)miarray[9]).ToString());
-		privateMaxCount = UnityBuiltins.parseInt(((object)miarray[10]).ToString());
-		privateProgressTimeLapse = UnityBuiltins.parseFloat(((object)miarray[11]).ToString());
-		privateMinProgress = UnityBuiltins.parseFloat(((object)miarray[12]).ToString());
-		privateMinTick = UnityBuiltins.parseFloat(((object)miarray[13]).ToString());
-		privateMaxTick = UnityBuiltins.parseFloat(((object)miarray[14]).ToString());
-		tankCount = UnityBuiltins.parseInt(((object)miarray[15]).ToString());
-		tankMaxCount = UnityBuiltins.parseInt(((object)miarray[16]).ToString());
-		tankDelay = UnityBuiltins.parseFloat(((object)miarray[17]).ToString());
-		tankMinTick = UnityBuiltins.parseFloat(((object)miarray[18]).ToString());
-		tankMaxTick = UnityBuiltins.parseFloat(((object)miarray[19]).ToString());
-		hummerCount = UnityBuiltins.parseInt(((object)miarray[20]).ToString());
-		hummerMaxCount = UnityBuiltins.parseInt(((object)miarray[21]).ToString());
-		hummerDelay = UnityBuiltins.parseFloat(((object)miarray[22]).ToString());
-		hummerMinTick = UnityBuiltins.parseFloat(((object)miarray[23]).ToString());
-		hummerMaxTick = UnityBuiltins.parseFloat(((object)miarray[24]).ToString());
-		healthBoxCount = UnityBuiltins.parseInt(((object)miarray[25]).ToString());
-		healthBoxMinTimeLapse = UnityBuiltins.parseFloat(((object)miarray[26]).ToString());
-		healthBoxMaxTimeLapse = UnityBuiltins.parseFloat(((object)miarray[27]).ToString());
-		healthBoxMinHealPoints = UnityBuiltins.parseFloat(((object)miarray[28]).ToString());
-		healthBoxMaxHealPoints = UnityBuiltins.parseFloat(((object)miarray[29]).ToString());
-		ammoAKBoxCount = UnityBuiltins.parseInt(((object)miarray[30]).ToString());
-		ammoAKBoxMinTimeLapse = UnityBuiltins.parseFloat(((object)miarray[31]).ToString());
-		ammoAKBoxMaxTimeLapse = UnityBuiltins.parseFloat(((object)miarray[32]).ToString());
-		ammoAKBoxMinBullets = UnityBuiltins.parseFloat(((object)miarray[33]).ToString());
-		ammoAKBoxMaxBullets = UnityBuiltins.parseFloat(((object)miarray[34]).ToString());
-		ammoMGBoxCount = UnityBuiltins.parseInt(((object)miarray[35]).ToString());
-		ammoMGBoxMinTimeLapse = UnityBuiltins.parseFloat(((object)miarray[36]).ToString());
-		ammoMGBoxMaxTimeLapse = UnityBuiltins.parseFloat(((object)miarray[37]).ToString());
-		ammoMGBoxMinBullets = UnityBuiltins.parseFloat(((object)miarray[38]).ToString());
-		ammoMGBoxMaxBullets = UnityBuiltins.parseFloat(((object)miarray[39]).ToString());
-		ammoBZBoxCount = UnityBuiltins.parseInt(((object)miarray[40]).ToString());
-		ammoBZBoxMinTimeLapse = UnityBuiltins.parseFloat(((object)miarray[41]).ToString());
-		ammoBZBoxMaxTimeLapse = UnityBuiltins.parseFloat(((object)miarray[42]).ToString());
-		ammoBZBoxMinBullets = UnityBuiltins.parseFloat(((object)miarray[43]).ToString());
-		ammoBZBoxMaxBullets = UnityBuiltins.parseFloat(((object)miarray[44]).ToString());
-		fieldOfViewIPhone = UnityBuiltins.parseFloat(((object)miarray[45]).ToString());
-		suvivalTime = UnityBuiltins.parseFloat(((object)miarray[46]).ToString());
+		smallEntitiesMinDistance = UnityBuiltins.parseFloat(miarray[2].ToString());
+		smallEntitiesMaxDistance = UnityBuiltins.parseFloat(miarray[3].ToString());
+		smallEntitiesMinHeight = UnityBuiltins.parseFloat(miarray[4].ToString());
+		smallEntitiesMaxHeight = UnityBuiltins.parseFloat(miarray[5].ToString());
+		bigEntitiesMaxDistance = UnityBuiltins.parseFloat(miarray[6].ToString());
+		bigEntitiesMinDistance = UnityBuiltins.parseFloat(miarray[7].ToString());
+		privateCount = UnityBuiltins.parseInt(miarray[8].ToString());
+		privateMinCount = UnityBuiltins.parseInt(miarray[9].ToString());
+		privateMaxCount = UnityBuiltins.parseInt(miarray[10].ToString());
+		privateProgressTimeLapse = UnityBuiltins.parseFloat(miarray[11].ToString());
+		privateMinProgress = UnityBuiltins.parseFloat(miarray[12].ToString());
+		privateMinTick = UnityBuiltins.parseFloat(miarray[13].ToString());
+		privateMaxTick = UnityBuiltins.parseFloat(miarray[14].ToString());
+		tankCount = UnityBuiltins.parseInt(miarray[15].ToString());
+		tankMaxCount = UnityBuiltins.parseInt(miarray[16].ToString());
+		tankDelay = UnityBuiltins.parseFloat(miarray[17].ToString());
+		tankMinTick = UnityBuiltins.parseFloat(miarray[18].ToString());
+		tankMaxTick = UnityBuiltins.parseFloat(miarray[19].ToString());
+		hummerCount = UnityBuiltins.parseInt(miarray[20].ToString());
+		hummerMaxCount = UnityBuiltins.parseInt(miarray[21].ToString());
+		hummerDelay = UnityBuiltins.parseFloat(miarray[22].ToString());
+		hummerMinTick = UnityBuiltins.parseFloat(miarray[23].ToString());
+		hummerMaxTick = UnityBuiltins.parseFloat(miarray[24].ToString());
+		healthBoxCount = UnityBuiltins.parseInt(miarray[25].ToString());
+		healthBoxMinTimeLapse = UnityBuiltins.parseFloat(miarray[26].ToString());
+		healthBoxMaxTimeLapse = UnityBuiltins.parseFloat(miarray[27].ToString());
+		healthBoxMinHealPoints = UnityBuiltins.parseFloat(miarray[28].ToString());
+		healthBoxMaxHealPoints = UnityBuiltins.parseFloat(miarray[29].ToString());
+		ammoAKBoxCount = UnityBuiltins.parseInt(miarray[30].ToString());
+		ammoAKBoxMinTimeLapse = UnityBuiltins.parseFloat(miarray[31].ToString());
+		ammoAKBoxMaxTimeLapse = UnityBuiltins.parseFloat(miarray[32].ToString());
+		ammoAKBoxMinBullets = UnityBuiltins.parseFloat(miarray[33].ToString());
+		ammoAKBoxMaxBullets = UnityBuiltins.parseFloat(miarray[34].ToString());
+		ammoMGBoxCount = UnityBuiltins.parseInt(miarray[35].ToString());
+		ammoMGBoxMinTimeLapse = UnityBuiltins.parseFloat(miarray[36].ToString());
+		ammoMGBoxMaxTimeLapse = UnityBuiltins.parseFloat(miarray[37].ToString());
+		ammoMGBoxMinBullets = UnityBuiltins.parseFloat(miarray[38].ToString());
+		ammoMGBoxMaxBullets = UnityBuiltins.parseFloat(miarray[39].ToString());
+		ammoBZBoxCount = UnityBuiltins.parseInt(miarray[40].ToString());
+		ammoBZBoxMinTimeLapse = UnityBuiltins.parseFloat(miarray[41].ToString());
+		ammoBZBoxMaxTimeLapse = UnityBuiltins.parseFloat(miarray[42].ToString());
+		ammoBZBoxMinBullets = UnityBuiltins.parseFloat(miarray[43].ToString());
+		ammoBZBoxMaxBullets = UnityBuiltins.parseFloat(miarray[44].ToString());
+		fieldOfViewIPhone = UnityBuiltins.parseFloat(miarray[45].ToString());
+		suvivalTime = UnityBuiltins.parseFloat(miarray[46].ToString());
 		
 	}
 	
@@ -246,8 +246,8 @@ public partial class LevelController : MonoBehaviour
 		GameObject entityInstance;
 		IEnumerator entityEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(entityPool);
 		while (entityEnumerator.MoveNext()) {
-			entity = (( (Transform)entityEnumerator.Current )as Transform);
-			entityInstance = ((Component) entity).gameObject;
+			entity = entityEnumerator.Current as Transform;
+			entityInstance = entity.gameObject;
 			UnityScript.Lang.UnityRuntimeServices.Update(entityEnumerator, entity);
 			if ((!(entityInstance.transform.position.x < 0) && !(entityInstance.transform.position.z < 0)))
 			{
@@ -269,9 +269,9 @@ public partial class LevelController : MonoBehaviour
 	}
 	
 	public virtual int  MinEntitiesInAQuadrant (){
-		int Nmix = Mathf.Min(northeastEntitiesCount, northwestEntitiesCount);
-		int spruce = Mathf.Min(southeastEntitiesCount, southwestEntitiesCount);
-		return Mathf.Min(Nmix, spruce);
+		int northMin = Mathf.Min(northeastEntitiesCount, northwestEntitiesCount);
+		int southMin = Mathf.Min(southeastEntitiesCount, southwestEntitiesCount);
+		return Mathf.Min(northMin, southMin);
 	}
 	
 	public virtual Quadrant SelectSpawnQuadrant (){
@@ -392,7 +392,7 @@ public partial class LevelController : MonoBehaviour
 	}
 	
 	public virtual int  privateCurrentMaxCount {
-		get { return (int) Mathf.Max(Mathf.Floor(privateMaxCount * privateProgress), (float)privateMinCount); }
+		get { return (int) Mathf.Max(Mathf.Floor(privateMaxCount * privateProgress), privateMinCount); }
 	}
 	
 	public virtual float  privateCurrentMaxTick {
@@ -404,16 +404,15 @@ public partial class LevelController : MonoBehaviour
 		Component[] components;
 		if((privateCount > 0))
 		{
-			private_ = ((Component) privatePool.Spawn(privateSoldier.transform, ComputeSmallEntitySpawnPosition(), privateSoldier.transform.rotation)).gameObject;
+			private_ = privatePool.Spawn(privateSoldier.transform, ComputeSmallEntitySpawnPosition(), privateSoldier.transform.rotation).gameObject;
 			components = private_.GetComponents(typeof(AudioSource));
-			int Na = 0;
-			Component[] sources = (Component[])components;
-			for (int sourceCount = sources.Length; Na < sourceCount; Na++)
+			int i = 0;
+			for (int sourceCount = components.Length; i < sourceCount; i++)
 			{
-				AudioSource s = (( (AudioSource)sources[Na] )as AudioSource);
+				AudioSource s = components[i] as AudioSource;
 				s.mute = (!(settings.IsAudioEnabled));
 			}
-			((UnityEngine.Object) private_).name = "Private";
+			private_.name = "Private";
 			privateCount--;
 			return private_;
 		}
@@ -436,10 +435,10 @@ public partial class LevelController : MonoBehaviour
 	public virtual GameObject  SpawTank (){
 		if((tankCount > 0))
 		{
-			GameObject tank_ = ((Component) tankPool.Spawn(tank.transform, ComputeBigEntitySpawnPosition(), tank.transform.rotation)).gameObject;
-			AudioSource s = (( (AudioSource)tank_.GetComponent(typeof(AudioSource))as AudioSource));
+			GameObject tank_ = tankPool.Spawn(tank.transform, ComputeBigEntitySpawnPosition(), tank.transform.rotation).gameObject;
+			AudioSource s = tank_.GetComponent(typeof(AudioSource)) as AudioSource;
 			s.mute = (!(settings.IsAudioEnabled));
-			((UnityEngine.Object) tank_).name = "Tank";
+			tank_.name = "Tank";
 			tankCount--;
 			return tank_;
 		}
@@ -464,17 +463,16 @@ public partial class LevelController : MonoBehaviour
 	public virtual GameObject  SpawHummer (){
 		if((hummerCount > 0))
 		{
-			GameObject hummer_ = ((Component) hummerPool.Spawn(hummer.transform, ComputeBigEntitySpawnPosition(), hummer.transform.rotation)).gameObject;
+			GameObject hummer_ = hummerPool.Spawn(hummer.transform, ComputeBigEntitySpawnPosition(), hummer.transform.rotation).gameObject;
 			Component[] components = hummer_.GetComponents(typeof(AudioSource));
 
-			int Na = 0;
-			Component[] sources = (Component[])components;
-			for (int sourceCount = sources.Length; Na < sourceCount; Na++)
+			int i = 0;
+			for (int sourceCount = components.Length; i < sourceCount; i++)
 			{
-				AudioSource s = (( (AudioSource)sources[Na] )as AudioSource);
+				AudioSource s = components[i] as AudioSource;
 				s.mute = (!(settings.IsAudioEnabled));
 			}
-			((UnityEngine.Object) hummer_).name = "Hummer";
+			hummer_.name = "Hummer";
 			hummerCount--;
 			return hummer_;
 		}
@@ -500,10 +498,10 @@ public partial class LevelController : MonoBehaviour
 		if((healthBoxCount > 0))
 		{
 			float healPoints = Random.Range(healthBoxMinHealPoints, healthBoxMaxHealPoints);
-			GameObject healthBox_ = ((Component) healthBoxPool.Spawn(healthBox.transform, ComputeSmallEntitySpawnPosition(), healthBox.transform.rotation)).gameObject;
-			HealthBoxBehaviour hbb = (( (HealthBoxBehaviour)healthBox_.GetComponent(typeof(HealthBoxBehaviour))as HealthBoxBehaviour)) as HealthBoxBehaviour;
+			GameObject healthBox_ = healthBoxPool.Spawn(healthBox.transform, ComputeSmallEntitySpawnPosition(), healthBox.transform.rotation).gameObject;
+			HealthBoxBehaviour hbb = healthBox_.GetComponent(typeof(HealthBoxBehaviour)) as HealthBoxBehaviour;
 			hbb.healPoints = Mathf.Floor(healPoints);
-			((UnityEngine.Object) healthBox_).name = "HealthBox";
+			healthBox_.name = "HealthBox";
 			healthBoxCount--;
 		}
 	}
@@ -521,11 +519,11 @@ public partial class LevelController : MonoBehaviour
 		if((ammoAKBoxCount > 0))
 		{
 			float ammoPoints = Random.Range(ammoAKBoxMinBullets, ammoAKBoxMaxBullets);
-			GameObject ammoBox_ = ((Component) ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation)).gameObject;
-			AmmoBoxBehaviour ass = (( (AmmoBoxBehaviour)ammoBox_.GetComponent(typeof(AmmoBoxBehaviour))as AmmoBoxBehaviour)) as AmmoBoxBehaviour;
-			ass.ammoType = WeaponsController.WeaponType.AK;
-			ass.ammoPoints = Mathf.Floor(ammoPoints);
-			((UnityEngine.Object) ammoBox_).name = "AmmoBox";
+			GameObject ammoBox_ = ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation).gameObject;
+			AmmoBoxBehaviour abb = ammoBox_.GetComponent(typeof(AmmoBoxBehaviour)) as AmmoBoxBehaviour;
+			abb.ammoType = WeaponsController.WeaponType.AK;
+			abb.ammoPoints = Mathf.Floor(ammoPoints);
+			ammoBox_.name = "AmmoBox";
 			ammoAKBoxCount--;
 		}
 	}
@@ -543,11 +541,11 @@ public partial class LevelController : MonoBehaviour
 		if((ammoMGBoxCount > 0))
 		{
 			float ammoPoints = Random.Range(ammoMGBoxMinBullets, ammoMGBoxMaxBullets);
-			GameObject ammoBox_ = ((Component) ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation)).gameObject;
-			AmmoBoxBehaviour ass = (( (AmmoBoxBehaviour)ammoBox_.GetComponent(typeof(AmmoBoxBehaviour))as AmmoBoxBehaviour)) as AmmoBoxBehaviour;
-			ass.ammoType = WeaponsController.WeaponType.MG;
-			ass.ammoPoints = Mathf.Floor(ammoPoints);
-			((UnityEngine.Object) ammoBox_).name = "AmmoBox";
+			GameObject ammoBox_ = ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation).gameObject;
+			AmmoBoxBehaviour abb = ammoBox_.GetComponent(typeof(AmmoBoxBehaviour)) as AmmoBoxBehaviour;
+			abb.ammoType = WeaponsController.WeaponType.MG;
+			abb.ammoPoints = Mathf.Floor(ammoPoints);
+			ammoBox_.name = "AmmoBox";
 			ammoMGBoxCount--;
 		}
 	}
@@ -565,11 +563,11 @@ public partial class LevelController : MonoBehaviour
 		if((ammoBZBoxCount > 0))
 		{
 			float ammoPoints = Random.Range(ammoBZBoxMinBullets, ammoBZBoxMaxBullets);
-			GameObject ammoBox_ = ((Component) ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation)).gameObject;
-			AmmoBoxBehaviour ass = (( (AmmoBoxBehaviour)ammoBox_.GetComponent(typeof(AmmoBoxBehaviour))as AmmoBoxBehaviour)) as AmmoBoxBehaviour;
-			ass.ammoType = WeaponsController.WeaponType.BZ;
-			ass.ammoPoints = Mathf.Floor(ammoPoints);
-			((UnityEngine.Object) ammoBox_).name = "AmmoBox";
+			GameObject ammoBox_ = ammoBoxPool.Spawn(ammoBox.transform, ComputeSmallEntitySpawnPosition(), ammoBox.transform.rotation).gameObject;
+			AmmoBoxBehaviour abb = ammoBox_.GetComponent(typeof(AmmoBoxBehaviour)) as AmmoBoxBehaviour;
+			abb.ammoType = WeaponsController.WeaponType.BZ;
+			abb.ammoPoints = Mathf.Floor(ammoPoints);
+			ammoBox_.name = "AmmoBox";
 			ammoBZBoxCount--;
 		}
 		

@@ -25,8 +25,8 @@ using UnityEngine;
 	
 	public virtual void MoveY(float delta)
 	{
-		float newDelta=y+delta;
-		y=Mathf.Max(Mathf.Min(newDelta,max),min);
+		float newY=y+delta;
+		y=Mathf.Max(Mathf.Min(newY,max),min);
 	}
 	
 	public virtual Vector3 GetAsVector(float distance)

@@ -459,7 +459,7 @@ public partial class WeaponsController : MonoBehaviour
     }
 
     public IEnumerator AKShootCoroutine() {
-        float timestamp = default(float);         
+        float timestamp = 0f;         
         if (AKAmmo > 0) {
             shootLight.light.intensity = 6;
             animation.Play("shootAK");

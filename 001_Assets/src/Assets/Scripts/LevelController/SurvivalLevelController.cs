@@ -2,11 +2,10 @@ using System;
 
 [Serializable]
 public class SurvivalLevelController: LevelController {
-  public SurvivalLevelController(): base() {}
   public override void Init() {
     float min = UnityEngine.Mathf.Floor(suvivalTime / 60);
     float sec = UnityEngine.Mathf.Floor(suvivalTime - (min * 60));
-    object strSec = sec >= 10 ? ((min) + ":" + sec) : ((min) + ":0" + sec);
+    string strSec = sec >= 10 ? ((min) + ":" + sec) : ((min) + ":0" + sec);
     this.l18n = this.GetComponent(typeof(L18n)) as L18n;
     player.Notify(this.l18n.Get("Level") + " " + level);
     player.Notify(this.l18n.Get("Survive until") + " " + strSec);

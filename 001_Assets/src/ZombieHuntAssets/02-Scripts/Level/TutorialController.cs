@@ -246,9 +246,9 @@ public class TutorialController : LevelController
 
 	IEnumerator WaitUntilPlayerTurns360Degrees()
 	{
-		var timeWhenNotificationLastShown = (float)0;
+		var timeWhenNotificationLastShown = 0f;
 		var lastRotation = startRotation;
-		var currentAngle = (float)0;
+		var currentAngle = 0f;
 		
 		while(currentAngle < 360f && currentAngle > -360f)
 		{
@@ -444,12 +444,10 @@ public class TutorialController : LevelController
 	}
 	
 	public override void OnGUI() {
-		var viewTutorial = true;
-		var thisi = this;
-		thisi.DrawMessage();
+		DrawMessage();
 		Arrow.OnGUIDraw();
 		
-		if (interruptor==viewTutorial)
+		if (interruptor)
 		{
 			string[] selStrings = new string[2];
 			selStrings[0] = l18n.Get("Beginner Mode (D-pad)");
@@ -459,7 +457,7 @@ public class TutorialController : LevelController
 			if(selGridInt == 0)
 			{
 				GUI.Label(messageRect, l18n.Get("Press and Slide your finger to move the sight."));
-				StartCoroutine(thisi.ShowMessage(l18n.Get("Press and Slide your finger to move the sight.")));
+				StartCoroutine(ShowMessage(l18n.Get("Press and Slide your finger to move the sight.")));
 				
 				settings.IsBeginnerModeEnabled = true;
 				interruptor = false;
@@ -470,7 +468,7 @@ public class TutorialController : LevelController
 			if(selGridInt == 1)
 			{
 				GUI.Label(messageRect, l18n.Get("Press the screen to aim."));
-				StartCoroutine(thisi.ShowMessage(l18n.Get("Press the screen to aim.")));
+				StartCoroutine(ShowMessage(l18n.Get("Press the screen to aim.")));
 				
 				settings.IsBeginnerModeEnabled = false;
 				interruptor = false;
@@ -493,8 +491,7 @@ public class TutorialController : LevelController
 	
 	public override void Update()
 	{
-		var thisi = this;
-		thisi.UpdateMessageStatus();
+		UpdateMessageStatus();
 	}
 
 	public override void DrawTurnCameraArrow(Rect rect, float opacity, float rotation) {
