@@ -1,24 +1,7 @@
-// Stand-in for the UnityScript/Boo runtime (Boo.Lang, UnityScript.Lang): the helpers that code converted from UnityScript calls.
+// Stand-in for the UnityScript runtime (UnityScript.Lang): the helpers that code converted from UnityScript calls.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
-
-		// As Boo: the same object, or Equals (a destroyed Unity object equals null).
-		public static bool EqualityOperator(object lhs, object rhs) {
-			if (ReferenceEquals(lhs, rhs)) return true;
-			if (lhs == null) return rhs.Equals(null);
-			return lhs.Equals(rhs);
-		}
-	}
-}
 
 namespace UnityScript.Lang
 {

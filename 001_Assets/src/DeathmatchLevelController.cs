@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -8,7 +7,7 @@ public class DeathmatchLevelController : LevelController
 	public override void Init()
 	{
 		l18n = (L18n)GetComponent(typeof(L18n));
-		player.Notify(RuntimeServices.op_Addition(RuntimeServices.op_Addition(l18n.Get("Level"), " "), LevelController.level));
+		player.Notify(l18n.Get("Level") + " " + LevelController.level);
 		player.Notify(l18n.Get("Defeat all enemies"));
 		progressBarCount = privateCount + tankCount + hummerCount;
 		progressBarCount = 1f / progressBarCount;
@@ -21,7 +20,7 @@ public class DeathmatchLevelController : LevelController
 	{
 		if (privateCount == 0 && tankCount == 0 && hummerCount == 0)
 		{
-			if (RuntimeServices.EqualityOperator(player.HudRadarPointRects, null) || player.HudRadarPointRects.Count == 0)
+			if (player.HudRadarPointRects == null || player.HudRadarPointRects.Count == 0)
 			{
 				player.Win(nextLevel, LevelController.level);
 			}

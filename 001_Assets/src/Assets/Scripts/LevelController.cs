@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ public partial class LevelController : MonoBehaviour
 	
 	public virtual void  leer (){
 		//lee el archivo de los datos
-		Debug.Log(RuntimeServices.op_Addition("leiendo archivo el nivel es: " , level));
+		Debug.Log("leiendo archivo el nivel es: " + level);
 		int Na = 0;
 		TextAsset levelFile = null ;
 		UnityScript.Lang.Array levelsArray = new UnityScript.Lang.Array(16);
@@ -150,7 +149,7 @@ public partial class LevelController : MonoBehaviour
 		player.levelIsEndless = false;
 		if(!(isInEndlessMode) && !isInTutorial){
 			leer ();
-			Debug.LogError(RuntimeServices.op_Addition("el numero de jugadores en la escena es " , privateCount));
+			Debug.LogError("el numero de jugadores en la escena es " + privateCount);
 			isInEndlessMode = false;
 			isTutorial = false;
 		}
