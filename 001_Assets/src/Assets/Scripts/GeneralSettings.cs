@@ -285,8 +285,8 @@ public class GeneralSettings{
 				return PlayerPrefs.GetInt(ASKFORREVIEW_OK_PRESSED_KEY) == 1 ? true : false;
 			}
 		set{
-				int oldValue = value == true ? 1 : 0;
-				PlayerPrefs.SetInt(ASKFORREVIEW_OK_PRESSED_KEY, oldValue);
+				int activateValue = value == true ? 1 : 0;
+				PlayerPrefs.SetInt(ASKFORREVIEW_OK_PRESSED_KEY, activateValue);
 				PlayerPrefs.Save();
 			}
 	}

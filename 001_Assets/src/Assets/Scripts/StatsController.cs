@@ -139,9 +139,8 @@ using System.Collections.Generic;
 		}
 
 		GUI.skin=previousSkin;
-		var a=previousAlpha;
 		var color=GUI.color;
-		color.a=a;
+		color.a=previousAlpha;
 		GUI.color=color;
 	}
 
@@ -432,11 +431,11 @@ using System.Collections.Generic;
 	
 	public virtual void CheckSoldierKillsAchievements()
 	{
-		int soldiersKilled = settings.StatsSoldiersKilled;
+		int totalSoldiersKilled = settings.StatsSoldiersKilled;
 		
 		if (!settings.IsLittleKillsAchievementReported)
 		{
-			if (soldiersKilled>=littleKillsAchievementKills) 
+			if (totalSoldiersKilled>=littleKillsAchievementKills) 
 			{
 				settings.IsLittleKillsAchievementReported=true;
 				ReportAndShowAnAchievement(IDHundredKills, NameHundredKillsText);
@@ -445,7 +444,7 @@ using System.Collections.Generic;
 			{
 				// send progression
 				Social.ReportProgress(IDHundredKills, 
-				                      100*soldiersKilled/littleKillsAchievementKills, 
+				                      100*totalSoldiersKilled/littleKillsAchievementKills, 
 				                      delegate(bool success) {
 					GeneralSettings.Log( success ? "Reported progress successfully" : "Failed to report score");
 				});
@@ -453,7 +452,7 @@ using System.Collections.Generic;
 		} 
 		if (!settings.IsBigKillsAchievementReported)
 		{
-			if (soldiersKilled>=bigKillsAchievementKills) 
+			if (totalSoldiersKilled>=bigKillsAchievementKills) 
 			{
 				settings.IsBigKillsAchievementReported=true;
 				ReportAndShowAnAchievement(IDThousandKills, NameThousandKillsText);
@@ -462,7 +461,7 @@ using System.Collections.Generic;
 			{
 				// send progression
 				Social.ReportProgress(IDThousandKills, 
-				                      100*soldiersKilled/bigKillsAchievementKills, 
+				                      100*totalSoldiersKilled/bigKillsAchievementKills, 
 				                      delegate(bool success) {
 					GeneralSettings.Log( success ? "Reported progress successfully" : "Failed to report score");
 				});

@@ -48,9 +48,8 @@ using System.Collections.Generic;
 		GUI.color=alphaColor;
 		GUI.Label(rect, txt);
 		GUI.skin=previousSkin;
-		var a=previousAlpha;
 		var color=GUI.color;
-		color.a=a;
+		color.a=previousAlpha;
 		GUI.color=color;
 	}
 }

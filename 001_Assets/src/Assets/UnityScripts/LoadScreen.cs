@@ -23,10 +23,6 @@ public class LoadScreen : MonoBehaviour
 
 	private FontManager fonts;
 
-	static LoadScreen()
-	{
-	}
-
 	public virtual void Start()
 	{
 		fonts = GetComponent(typeof(FontManager)) as FontManager;
@@ -34,10 +30,6 @@ public class LoadScreen : MonoBehaviour
 	}
 
 	public virtual void OnGUI()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

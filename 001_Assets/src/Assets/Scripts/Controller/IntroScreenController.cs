@@ -25,9 +25,9 @@ public class IntroScreenController : MonoBehaviour {
 	private Rect ComputeImageRectOf(int index)
 	{
 		float screenAR = Camera.main.aspect; // Screen ratio
-		int height43 = Screen.height * 4 / 3; // width of 4:3 screen
+		int width43 = Screen.height * 4 / 3; // width of 4:3 screen
 		float height = sizes[index].y*Screen.height;
-		float width = sizes[index].x*height43;
+		float width = sizes[index].x*width43;
 		float x = (Screen.width-width)/2;
 		float y = (Screen.height-height)/2;
 		return new Rect(x, y, width, height);

@@ -111,16 +111,16 @@ public partial class ClassicLevelButton
 	public virtual void Draw()
 	{
 		rect.x = originalPosition.x + scrollPosition.x;
-		var a = GUI.color.a;
+		var previousAlpha = GUI.color.a;
 		var prevSkin = GUI.skin;
 		
-		float alpha = !enabled ? Mathf.Min(0.15f, a) : a;
+		float alpha = !enabled ? Mathf.Min(0.15f, previousAlpha) : previousAlpha;
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 		GUI.skin = !isHover ? defaultSkin : pressedSkin;
 		var texture = !isHover ? defaultTexture : pressedTexture;
 		GUI.DrawTexture(rect, texture);
 		GUI.Label(rect, level.ToString());
 		GUI.skin = prevSkin;
-		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, a);
+		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, previousAlpha);
 	}
 }

@@ -1,10 +1,5 @@
 public class EvledexIns {
 
-
-	public EvledexIns() {
-		
-	}
-
 	private static EvledexIns mInstrance = null;
     public static EvledexIns Instance
     {
