@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test for each job in DESIGN.md ("The jobs"), played through the example's scenes with the player's input.
+// One test for each part of the game that a player meets, played through the example's scenes with the player's input.
 public class JobTests : GameTest
 {
 	readonly string lang = Environment.GetEnvironmentVariable("LANG");

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths that the jobs rest on, through the game's own classes in the example's scenes.
+// The rules, branches and error paths that those parts rest on, through the game's own classes in the example's scenes.
 public class RuleTests : GameTest
 {
 	LevelController level;
