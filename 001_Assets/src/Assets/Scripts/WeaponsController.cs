@@ -231,7 +231,7 @@ public partial class WeaponsController : MonoBehaviour
             
             if(shootLight) {
                 shootLight.transform.position = transform.position + transform.rotation * Vector3.forward;
-                shootLight.transform.position = shootLight.transform.position = new Vector3(shootLight.transform.position.x, player.transform.position.y, shootLight.transform.position.z);
+                shootLight.transform.position = new Vector3(shootLight.transform.position.x, player.transform.position.y, shootLight.transform.position.z);
             }
 
             if(status.isShootButtonDown) timeSinceLastButtonDown = Time.time;

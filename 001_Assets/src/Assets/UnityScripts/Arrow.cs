@@ -59,9 +59,9 @@ public class Arrow
 
 	private Rect ComputeRect(float x, float y)
 	{
-		float width = size * (float)Screen.width;
-		float rectX = x * (float)Screen.width;
-		float rectY = y * (float)Screen.height;
+		float width = size * Screen.width;
+		float rectX = x * Screen.width;
+		float rectY = y * Screen.height;
 		return new Rect(rectX, rectY, width, width);
 	}
 
