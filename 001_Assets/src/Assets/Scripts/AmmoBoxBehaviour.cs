@@ -10,7 +10,6 @@ public class AmmoBoxBehaviour : BoxBehaviour {
 		StatusController statusController = GameObject.Find("Player").GetComponent(typeof(StatusController)) as StatusController;
 		statusController.LoadAmmo(ammoType, ammoPoints);
 		statusController.Scores(50);
-		return ;
 	}
 
 }

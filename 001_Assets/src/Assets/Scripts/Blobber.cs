@@ -11,27 +11,23 @@ public class Blobber : MonoBehaviour
 
 	public virtual void Awake () {
 		useGUILayout = false;
-		return ;
 	}
 
 	public virtual void Start () {
 		blobPool = PoolManager.Pools["BlobPool"];
 		blob = blobPool.Spawn(blobType.transform).gameObject;
 	 	blob.transform.position = transform.position + deltaPosition;
-		return ;
 	}
 
 	public virtual void Update () {
 		blob.transform.position = transform.position + deltaPosition;
 		Quaternion drot = Quaternion.Euler(deltaRotation.x, deltaRotation.y, deltaRotation.z);
 		blob.transform.rotation = Quaternion.LookRotation(transform.position - blob.transform.position) * drot;
-		return ;
 	}
 	
 	public virtual void OnDestroy () {
 		if (blob != null)
 			blobPool.Despawn(blob.transform);
-		return ;
 	}
 
 	public virtual GameObject Blob {

@@ -21,7 +21,6 @@ public partial class BoxBehaviour : MonoBehaviour {
 		level = FindObjectsOfType(typeof(LevelController))[0] as LevelController;
 		parachute.setLevel(level);
 		gameObject.SetActiveRecursively(false);
-		return ;
 	}
 	
 	public virtual void Start () {
@@ -46,7 +45,6 @@ public partial class BoxBehaviour : MonoBehaviour {
 		}
 		else 
 			firstTimeEnabled = false;
-		return ;
 	}
 
 	public virtual IEnumerator FallCoroutine () {
@@ -71,7 +69,6 @@ public partial class BoxBehaviour : MonoBehaviour {
 			level.ammoBoxPool.Despawn(gameObject.transform);
 		else
 			level.healthBoxPool.Despawn(gameObject.transform);
-		yield break;
 	}
 
 
@@ -79,12 +76,10 @@ public partial class BoxBehaviour : MonoBehaviour {
 		while (transform.position.y > retractHeight)
 			yield return null;	
 		parachute.Retract();
-		yield break;
 	}
 
 	public virtual void Hit () {
 		StartCoroutine ("AuxHit");
-		return ;
 	}
 	
 	private IEnumerator AuxHit () {
@@ -112,10 +107,8 @@ public partial class BoxBehaviour : MonoBehaviour {
 			else
 				gameObject.active = false;
 		}
-		yield break;
 	}
 
 	public virtual void Effect () {
-		return ;
 	}
 }

@@ -9,7 +9,6 @@ public class HealthBoxBehaviour : BoxBehaviour {
 		StatusController statusController = GameObject.Find("Player").GetComponent(typeof(StatusController)) as StatusController;
 		statusController.Heal(healPoints);
 		statusController.Scores(50);
-		return ;
 	}
 
 }

@@ -28,13 +28,11 @@ public partial class TankBulletBehaviour : MonoBehaviour {
 	public virtual void Awake () {
 		gameObject.name = "Tank";
 		player = GameObject.Find("Player").GetComponent(typeof(StatusController)) as StatusController;
-		return ;
 	}
 	
 	public virtual void Start () {
 		tankBulletPool = PoolManager.Pools["TankBulletPool"];
 		particleSystemPool = PoolManager.Pools["ParticleSystemPool"];
-		return ;
 	}
 	
 	public virtual void OnSpawned () {
